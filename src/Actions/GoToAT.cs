@@ -25,10 +25,11 @@ namespace NodeCanvas.Tasks.Actions
 				return;
 			}
 
+			var previousDestination = agent.destination;
 			agent.SetDestination(target.value);
-			// Succeeds only when the agent's destination differs from target and target moved over
-			// 0.3 units since the last success.
-			if (agent.destination != target.value  && Vector3.Distance(target.value, lastSetDestination) > MinMovementToCountAsNewDestination)
+			// Succeeds only when the agent's destination before this call differs from target and
+			// target moved over 0.3 units since the last success.
+			if (previousDestination != target.value  && Vector3.Distance(target.value, lastSetDestination) > MinMovementToCountAsNewDestination)
 			{
 				lastSetDestination = target.value;
 				EndAction(true);
