@@ -16,7 +16,6 @@ namespace UnityEngine
         public static Vector2 one => new(1, 1);
         public static Vector2 up => new(0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y);
-        public Vector2 normalized => magnitude < 1e-5f ? zero : this / magnitude;
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
@@ -39,7 +38,6 @@ namespace UnityEngine
 
         public static Vector3 zero => new(0, 0, 0);
         public static Vector3 one => new(1, 1, 1);
-        public static Vector3 up => new(0, 1, 0);
         public float this[int i] => i == 0 ? x : i == 1 ? y : z;
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude < 1e-5f ? zero : this / magnitude;
@@ -118,7 +116,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, Escape, Mouse0 }
+    public enum KeyCode { None, Space }
 
     public static class Input
     {

@@ -33,7 +33,7 @@ namespace UnityEngine
                 b.Call("Start");
             }
 
-            foreach (var b in behaviours.Where(b => b.Runs)) b.Call("Update");
+            foreach (var b in behaviours.Where(b => b.started && b.Runs)) b.Call("Update");
             var destroyed = destroying.ToArray();
             destroying.Clear();
             foreach (var o in destroyed) o.Kill();
@@ -184,7 +184,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         internal bool awoken, started;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();

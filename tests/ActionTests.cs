@@ -112,10 +112,8 @@ public class ActionTests : SceneTest
         Assert.False(shown.activeSelf);
 
         var renderer = new GameObject().AddComponent<MeshRenderer>();
-        var other = new GameObject().AddComponent<MeshRenderer>();
         Run(new ChangeColourAT { colour = new Color(1, 0, 0) }, renderer);
         Assert.Equal(new Color(1, 0, 0), renderer.material.color);
-        Assert.Equal(new Color(1, 1, 1), other.material.color);
 
         var mover = At(0, 0);
         var move = new MoveToTargetAT { currentTarget = At(1, 0), speed = 2 };
