@@ -86,7 +86,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         internal readonly List<Component> components = new();
-        private bool inScene;
+        private readonly bool inScene;
 
         public GameObject(string name = "GameObject") : this(name, true) { }
 
@@ -140,8 +140,7 @@ namespace UnityEngine
 
         internal GameObject Copy(Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(name, false) { tag = tag, layer = layer, activeSelf = false, inScene = true };
-            Host.scene.Add(copy);
+            var copy = new GameObject(name) { tag = tag, layer = layer, activeSelf = false };
             map[this] = copy;
             map[transform] = copy.transform;
             copy.transform.localPosition = transform.localPosition;

@@ -4,7 +4,7 @@ namespace Tobo.Util
 {
     public static class VectorExtensions
     {
-        public static Vector3 Dir(this Vector3 from, Vector3 to) => (to - from).normalized;
+        public static Vector3 Dir(this Vector3 from, Vector3 to) => from.DirNN(to).normalized;
         public static Vector3 DirNN(this Vector3 from, Vector3 to) => to - from;
         public static float Dist(this Vector3 from, Vector3 to) => Vector3.Distance(from, to);
         public static Vector3 XYToXZ(this Vector2 v) => new(v.x, 0, v.y);
