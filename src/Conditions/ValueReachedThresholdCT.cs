@@ -47,7 +47,7 @@ namespace NodeCanvas.Tasks.Conditions
 		}
 	}
 
-	static class ComparionTypeExtensions
+	static class ComparisonTypeExtensions
 	{
 		public static string GetOperatorText(this ValueReachedThresholdCT.ComparisonType ct) =>
 			ct switch
