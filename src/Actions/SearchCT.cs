@@ -72,7 +72,7 @@ namespace NodeCanvas.Tasks.Actions
             //tag search only after
             int hits = Physics.OverlapSphereNonAlloc(agent.transform.position, searchDistance.value, cachedHits, targetTagLayermask);
             Transform bestTarget = null;
-            float closestDistanceSqr = Mathf.Infinity;
+            float closestDistance = Mathf.Infinity;
 
             //loop through non allocated hits
             for (int i = 0; i < hits; i++)
@@ -88,12 +88,12 @@ namespace NodeCanvas.Tasks.Actions
                     // searchDistance.
                     distFromCompare = Vector3.Distance(potentialTarget.position, agent.transform.position);
                     //if distance is closer than the nearest, save as new variable
-                    if (distFromCompare < closestDistanceSqr)
+                    if (distFromCompare < closestDistance)
                     {
                         // Ties keep the first collider returned, since only a strictly smaller
                         // distance replaces it.
                         bestTarget = potentialTarget;
-                        closestDistanceSqr = distFromCompare;
+                        closestDistance = distFromCompare;
                     }
                 }
 
@@ -104,7 +104,7 @@ namespace NodeCanvas.Tasks.Actions
             {
                 foundObject.value = bestTarget;
                 // Stores the plain distance, the same measure as the specific-object branch.
-                targetDistance.value = closestDistanceSqr;
+                targetDistance.value = closestDistance;
                 return true;
             }
             
