@@ -141,7 +141,7 @@ public class Ad : MonoBehaviour
         // width is 2.3 and the x offset is Lerp(0.2, 2.5, 0.5) = 1.35.
         var width = (1f - RemainingLifetimeFac) * (size.x - (AdSpriteBorderPadding * 2));
         var adjustPos = Mathf.Lerp(AdSpriteBorderPadding, size.x / 2f, 1f - RemainingLifetimeFac);
-        progressBar.transform.position = (Vector2)min + new Vector2(adjustPos, AdSpriteBorderPadding);
+        progressBar.transform.position = min + new Vector2(adjustPos, AdSpriteBorderPadding);
         progressBar.size = progressBar.size.WithX(width);
     }
 

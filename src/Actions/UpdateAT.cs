@@ -17,8 +17,6 @@ namespace NodeCanvas.Tasks.Actions
             // Reset on every start so a re-entered task waits the full time again instead of
             // resuming an old count.
             timer = 0;
-
-            return;
         }
         protected override void OnUpdate()
         {
