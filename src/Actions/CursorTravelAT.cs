@@ -125,11 +125,11 @@ namespace NodeCanvas.Tasks.Actions
 		/// The fraction is not clamped, so on the last frame it can exceed 1. A phase with zero
 		/// length is never entered, so totalTime is not zero here.
 		/// </summary>
-		private void Move(ref float timer, float totalTime, Func<float, float> smoothing)
+		private void Move(ref float elapsed, float totalTime, Func<float, float> smoothing)
 		{
-			timer += Time.deltaTime;
+			elapsed += Time.deltaTime;
 
-			float fac = smoothing(timer / totalTime);
+			float fac = smoothing(elapsed / totalTime);
 
 			agent.transform.position = Vector3.Lerp(start, target, fac);
 		}
